@@ -1,0 +1,5 @@
+public enum LocalizationRegion
+{
+	English,
+	Japanese
+}
