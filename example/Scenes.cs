@@ -8,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
+	/// <summary>
+	/// Sets Grid.mbDebugging, the inspector's switch for debug autoplay.
+	/// </summary>
+	public static bool sbDebugging = false;
+
 	public static void Build(string inName)
 	{
 		if (inName == "MainGame")
@@ -148,6 +153,7 @@ public static class Scenes
 		GameObject lGridGroup = Make("GridGroup", lRoot);
 		GameObject lGridObject = Make("GridMain", lGridGroup);
 		Grid lGrid = lGridObject.AddComponent<Grid>();
+		lGrid.mbDebugging = sbDebugging;
 		lGrid.pTilePrefab = Prefab(Sprite("Tile", null));
 		lGrid.pTilePrefab.AddComponent<Tile>();
 		lGrid.mDamageTextPrefab = Prefab(Label("DamageText", null));

@@ -664,6 +664,7 @@ public class Player : MonoBehaviour
 			bool lbIsCrit = Random.Range(0f, 1f) < lCriticalChance;
 			if(lbIsCrit){
 				lTotal = (int)(lTotal * 2);
+				lDamage.mbCritical = true;
 			}	
 		}
 		if(mHeroData.mSkill != null && mHeroData.mSkill.mSkillType == SkillType.BossAttackBonus){
@@ -1176,8 +1177,7 @@ public class Player : MonoBehaviour
 					CalculatedDamage lCalculatedDamage = CalculateEnemyDamage(-lSwordAmount, false);
 					Enemy.GetInstance().AddHealth(lCalculatedDamage.mFinalDamage);
 					
-					// The critical flag is read here, but CalculateEnemyDamage never sets it, so
-					// this message depends on what a new CalculatedDamage holds by default.
+					// A critical hit, flagged by CalculateEnemyDamage, gets its own message.
 					if(lCalculatedDamage.mbCritical){
 						if(mHeroData.mTextureName.Equals("Baller")){
 							DialogueManager.GetInstance().AddDialogue("IT'S TIME TO SLAM JAM!");

@@ -52,13 +52,15 @@ public static class TestGame
 	}
 
 	/// <summary>
-	/// A board whose only pair is the two tiles of inType at rows 0 and 1 of col 0.
+	/// A board with a pair of inType at rows 0 and 1 of col 0, and a pair of another type in the far corner
+	/// so that a refill after the first breaks cannot leave the board without one.
 	/// </summary>
 	public static void SetBoardWithPair(TileType inType)
 	{
 		SetBoardWithoutPairs((int)inType < 3 ? "HSD" : "CTM");
 		Grid.GetInstance().mTiles[0, 0].SetTileType(inType);
 		Grid.GetInstance().mTiles[1, 0].SetTileType(inType);
+		Grid.GetInstance().mTiles[6, 6].SetTileType(Grid.GetInstance().mTiles[5, 6].tileType);
 	}
 
 	public static string LastDialogue()
