@@ -505,7 +505,7 @@ public class Grid : MonoBehaviour {
 				}
 			}	
 		}
-		if (Player.GetInstance().mCurrentCombo > 1)
+		if (inObjectToCheck != null && Player.GetInstance().mCurrentCombo > 1)
 		{
 			GameObject newLabel = Instantiate(mComboLabel) as GameObject;	
 			Vector3 comboPos = inObjectToCheck.transform.localPosition;

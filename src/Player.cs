@@ -275,9 +275,9 @@ public class Player : MonoBehaviour
 					}else if(lEquipItem.mSwapBonus.Equals("ADDAGITOINT")){
 						// Swap bonuses add the base stat, not the final stat, to magic.
 						lFinal += mAgility;
-					}else if(lEquipItem.mSwapBonus.Equals("ADDSTRITOINT")){
+					}else if(lEquipItem.mSwapBonus.Equals("ADDSTRTOINT")){
 						lFinal += mStrength;
-					}else if(lEquipItem.mSwapBonus.Equals("ADDVITITOINT")){
+					}else if(lEquipItem.mSwapBonus.Equals("ADDVITTOINT")){
 						lFinal += mVitality;
 					}
 				}
