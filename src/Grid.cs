@@ -85,12 +85,13 @@ public class Grid : MonoBehaviour {
 		instance = this;
 		ItemManager.GetInstance();
 		AudioManager.GetInstance().PlayBGM("WalkTheme", true);
-		// An existing save restores the board. Otherwise a fresh board and player are built, and
-		// the in-game help is shown once per profile.
+		// An existing save restores the board. Otherwise, or when the save held a dead player and
+		// was dropped, a fresh board and player are built, and the in-game help is shown once per
+		// profile.
 		if (PlayerPrefs.HasKey("SaveGame")) {
 			SerializeManager.GetInstance().LoadGame();
 		}
-		else {
+		if (mTiles[0,0] == null) {
 			FillTiles();
 			Player.GetInstance().Reset(null);
 			if (SerializeManager.GetInstance().profile.mbSeenInGameTutorial == false) {
