@@ -734,7 +734,7 @@ public class Grid : MonoBehaviour {
 	
 	public void PlayQuestReward()
 	{
-		
+		ShowStarBlockAnimation();
 	}
 	
 	/// <summary>
