@@ -1259,9 +1259,8 @@ public class Player : MonoBehaviour
 				lText.GetComponent<UILabel>().text = "+" + inNumMatched.ToString();
 				GameObject lShieldText = Instantiate(Grid.GetInstance().mDamageTextPrefab) as GameObject;
 				lShieldText.GetComponent<UILabel>().color = new Color(0f / 255f, 171f / 255f, 255f / 255f, 255f / 255f);
-				// This popup shows mLastHeal, which is the last heal amount and not the shield
-				// gained.
-				lShieldText.GetComponent<UILabel>().text = "+" + GetInstance().mLastHeal.ToString();
+				// This popup shows the shield gained.
+				lShieldText.GetComponent<UILabel>().text = "+" + lShieldAmount.ToString();
 				lShieldText.transform.parent = GameObject.Find("ShakeGroup").transform;
 				Vector3 lShieldVector = new Vector3(-400, 200, -300);
 				lShieldText.transform.localScale = new Vector3(64, 64, 1);

@@ -47,7 +47,10 @@ public class BoardTests
 		{
 			int lHealth = lPlayer.health;
 			TestGame.SetBoardWithPair(lType);
+			lPlayer.AddHealth(0);
 			Host.Run("tap 1 0");
+			Transform lShakeGroup = GameObject.Find("ShakeGroup").transform;
+			if (lType == TileType.Shield) Assert.Equal("+2", lShakeGroup.GetChild(lShakeGroup.childCount - 1).GetComponent<UILabel>().text);
 			if (lDialogue[lType] != null) Assert.Equal(lDialogue[lType], TestGame.LastDialogue());
 			if (lType == TileType.Magic || lType == TileType.Health) Assert.Equal(lHealth + 2, lPlayer.health);
 			Host.Run("wait 0.6");
