@@ -13,7 +13,15 @@ public static class Program
 		string lLine;
 		while ((lLine = Console.ReadLine()) != null)
 		{
-			string lReport = Host.Run(lLine);
+			string lReport;
+			try
+			{
+				lReport = Host.Run(lLine);
+			}
+			catch (Exception e)
+			{
+				lReport = e.Message + "\n";
+			}
 			Console.Write(lReport);
 			if (lReport.StartsWith("bye")) return;
 		}

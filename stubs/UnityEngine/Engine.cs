@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -238,7 +237,15 @@ namespace UnityEngine
 
 		internal static bool Resume(Coroutine inCoroutine)
 		{
-			if (!inCoroutine.mRoutine.MoveNext()) return false;
+			try
+			{
+				if (!inCoroutine.mRoutine.MoveNext()) return false;
+			}
+			catch (Exception e)
+			{
+				Debug.Log(e);
+				return false;
+			}
 			WaitForSeconds lWait = inCoroutine.mRoutine.Current as WaitForSeconds;
 			inCoroutine.mResumeTime = lWait == null ? sTime + 0.0001f : sTime + lWait.mSeconds;
 			return true;
@@ -360,6 +367,9 @@ namespace UnityEngine
 			if (lMethod != null) Invoke(lMethod, inComponent, lMethod.GetParameters().Length == 0 ? null : new object[] { inValue });
 		}
 
+		/// <summary>
+		/// As in Unity, an exception in a message is logged and the frame goes on.
+		/// </summary>
 		internal static void Invoke(MethodInfo inMethod, object inTarget, object[] inArguments)
 		{
 			try
@@ -368,7 +378,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Debug.Log(e.InnerException);
 			}
 		}
 	}
