@@ -60,7 +60,7 @@ public class Enemy : MonoBehaviour
 	/// Base EXP is 25, plus 15 per level the enemy is above the player or minus 5 per level below it, and
 	/// never less than 10: the rule Grid.FinishQuestFinish uses too.
 	/// </summary>
-	public int GetExperienceForLevel(int inPlayerLevel)
+	private int GetExperienceForLevel(int inPlayerLevel)
 	{
 		int lExperience = 25;
 		if (inPlayerLevel < mLevel)

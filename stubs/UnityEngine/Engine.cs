@@ -28,8 +28,6 @@ namespace UnityEngine
 		/// </summary>
 		public static Action<string> urlOpener;
 
-		public static float time { get { return sTime; } }
-
 		/// <summary>
 		/// The file PlayerPrefs is kept in; setting it drops what was read from the old one.
 		/// </summary>
