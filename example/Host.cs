@@ -12,11 +12,13 @@ using UnityEngine;
 public static class Host
 {
 	public const float kFrameTime = 0.02f;
+	static readonly string[] kScenes = { "MainGame", "TitleScreen", "CustomizationScreen" };
 
 	static Dictionary<UILabel, string> sLabels = new Dictionary<UILabel, string>();
 	static List<string> sURLs = new List<string>();
 	static DialogueManager sDialogue;
 	static int sDialogueLines;
+	static string sSelection;
 
 	/// <summary>
 	/// Clears the world, keeps PlayerPrefs in inPrefsPath and starts the game in the MainGame scene.
@@ -30,6 +32,7 @@ public static class Host
 		sLabels.Clear();
 		sURLs.Clear();
 		sDialogue = null;
+		sSelection = null;
 		Application.LoadLevel("MainGame");
 		Engine.Step(kFrameTime);
 		return Report();
@@ -88,7 +91,7 @@ public static class Host
 				Wait(float.Parse(inWords[1], CultureInfo.InvariantCulture));
 				return null;
 			case "load":
-				if (inWords.Length < 2) return "usage: load SCENE";
+				if (inWords.Length < 2 || Array.IndexOf(kScenes, inWords[1]) < 0) return "usage: load " + string.Join("|", kScenes);
 				Application.LoadLevel(inWords[1]);
 				break;
 			case "quit":
@@ -117,7 +120,7 @@ public static class Host
 
 	/// <summary>
 	/// The board (C coin, T chest, M magic, H health, S sword, D shield, lower case when special; a line a
-	/// col, a letter a row), the enemy in battle, the labels whose text changed, new dialogue lines and opened URLs. Popups (copies of
+	/// col, a letter a row) and a moved selection, the enemy in battle, the labels whose text changed, new dialogue lines and opened URLs. Popups (copies of
 	/// prefabs outside a grid) and the dialogue label are left out.
 	/// </summary>
 	public static string Report()
@@ -138,6 +141,9 @@ public static class Host
 				}
 				lReport.AppendLine();
 			}
+			string lSelection = "selection: row " + lGrid.mSelectedRow + " col " + lGrid.mSelectedCol;
+			if (lSelection != sSelection) lReport.AppendLine(lSelection);
+			sSelection = lSelection;
 		}
 		if (GameObject.Find("Enemy") != null)
 		{

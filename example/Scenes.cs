@@ -114,6 +114,9 @@ public static class Scenes
 		lHUD.mMapGroup = Sprite("MapGroup", lHUDObject);
 		lHUD.mHelpGroup = Label("HelpGroup", lHUDObject, false);
 		lHUD.mHelpGroup.GetComponent<UILabel>().text = LocalizationManager.GetInstance().GetStringForKey("HELP_TEXT");
+		UIButtonActivate lCloseHelp = Make("HelpCloseButton", lHUD.mHelpGroup).AddComponent<UIButtonActivate>();
+		lCloseHelp.target = lHUD.mHelpGroup;
+		lCloseHelp.state = false;
 		lHUD.mDungeonGroup = Make("DungeonGroup", lHUDObject, false);
 		lHUD.mDungeonGroup.AddComponent<DungeonController>();
 		lHUD.mNPCGroup = Make("NPCGroup", lHUDObject, false);

@@ -37,6 +37,12 @@ public class LevelUpController : MonoBehaviour
 		}
 		lPlayer.RecalculateStats();
 		gameObject.SetActive(false);
-		Grid.GetInstance().Pause(false);
+		// A victory or quest banner still running, or an open town, unpauses the board when it ends.
+		Grid lGrid = Grid.GetInstance();
+		bool lbVictoryPending = lPlayer.inBattle && Enemy.GetInstance().health <= 0;
+		if (!lbVictoryPending && !lGrid.mQuestText.activeSelf && !InGameUIController.GetInstance().mNPCGroup.activeSelf)
+		{
+			lGrid.Pause(false);
+		}
 	}
 }

@@ -600,7 +600,7 @@ public class Player : MonoBehaviour
 			mExperience = inPlayerSaveData.mExperience;
 			mLevel = inPlayerSaveData.mLevel;
 			mScore = inPlayerSaveData.mScore;
-			mCurrentTextScore = 0;
+			mCurrentTextScore = mScore.score;
 			mEquipmentID = inPlayerSaveData.mEquipmentID;
 			mItemID = inPlayerSaveData.mItemID;
 			mGold = inPlayerSaveData.gold;

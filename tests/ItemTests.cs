@@ -10,6 +10,7 @@ public class ItemTests
 		Player lPlayer = Player.GetInstance();
 		lPlayer.mTurnsToBattle = 100;
 		lPlayer.itemID = inItemID;
+		Host.Wait(Host.kFrameTime);
 		return lPlayer;
 	}
 
@@ -42,24 +43,25 @@ public class ItemTests
 	{
 		Player lPlayer = StartWithItem("ITEM_POTION");
 		lPlayer.AddHealth(-25);
-		string lReport = Host.Run("send PlayerSprite SelectItem");
+		string lReport = Host.Run("send PlayerSprite SelectItem mItemIcon");
 		Assert.Contains("mPlayerItemName: Potion", lReport);
 		Assert.Contains("mPlayerItemDescription: Restores 20 health.", lReport);
 		Assert.NotNull(GameObject.Find("mPlayerItemOKButton"));
 
-		Host.Run("send PlayerSprite CancelItem");
+		Host.Run("send PlayerSprite CancelItem mPlayerItemGroup");
 		Assert.Null(GameObject.Find("mPlayerItemGroup"));
 		Assert.Equal("ITEM_POTION", lPlayer.itemID);
 
-		Host.Run("send PlayerSprite SelectItem");
-		Host.Run("send PlayerSprite UseItem");
+		Host.Run("send PlayerSprite SelectItem mItemIcon");
+		Host.Run("send PlayerSprite UseItem mPlayerItemOKButton");
 		Assert.Equal(lPlayer.maxHealth - 5, lPlayer.health);
 		Assert.Equal(string.Empty, lPlayer.itemID);
 		Assert.Equal(1, lPlayer.mScore.itemsUsed);
 		Assert.Null(GameObject.Find("mPlayerItemGroup"));
 
 		lPlayer.itemID = "ITEM_ROWBOMB";
-		Host.Run("send PlayerSprite SelectItem");
+		Host.Wait(Host.kFrameTime);
+		Host.Run("send PlayerSprite SelectItem mItemIcon");
 		Assert.Null(GameObject.Find("mPlayerItemOKButton"));
 		Host.Run("tap 2 5");
 		Assert.Equal(7, 49 - TestGame.CountTiles());
@@ -97,8 +99,9 @@ public class ItemTests
 			string lBefore = Board();
 			lPlayer.mCurrentCombo = 2;
 			lPlayer.itemID = lItemID;
-			Host.Run("send PlayerSprite SelectItem");
-			Host.Run(ItemManager.GetInstance().GetUseableItemForUID(lItemID).RequiresTarget() ? "tap 3 3" : "send PlayerSprite UseItem");
+			Host.Wait(Host.kFrameTime);
+			Host.Run("send PlayerSprite SelectItem mItemIcon");
+			Host.Run(ItemManager.GetInstance().GetUseableItemForUID(lItemID).RequiresTarget() ? "tap 3 3" : "send PlayerSprite UseItem mPlayerItemOKButton");
 			Assert.Equal(lBroken[lItemID], 49 - TestGame.CountTiles());
 			Assert.False(lGrid.mbPaused);
 			if (lItemID == "ITEM_SHUFFLE")
@@ -129,7 +132,8 @@ public class ItemTests
 	public void ABuffShowsOnTheStatusLabelCountsDownInBattleAndTurnsIntoADebuff()
 	{
 		Player lPlayer = StartWithItem("ITEM_RAGE");
-		Host.Run("send PlayerSprite UseItem");
+		Host.Run("send PlayerSprite SelectItem mItemIcon");
+		Host.Run("send PlayerSprite UseItem mPlayerItemOKButton");
 		Host.Run("wait 1.6");
 		Assert.Equal("STR+", TestGame.Label("StatusEffectLabel"));
 

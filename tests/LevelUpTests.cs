@@ -51,6 +51,21 @@ public class LevelUpTests
 	}
 
 	[Fact]
+	public void ALevelUpFinishedDuringTheVictoryLeavesTheUnpausingToTheBanner()
+	{
+		TestGame.Start();
+		Player.GetInstance().mExperience = 95;
+		InGameUIController.GetInstance().LoadEnemy(EnemyManager.GetInstance().CreateEnemy("ENEMY_SLIME"));
+		Enemy.GetInstance().AddHealth(-100);
+		Host.Run("wait 0.6");
+		Host.Run("send LevelUpDialogue FinishLevelUp");
+		Assert.True(Grid.GetInstance().mbPaused);
+		Host.Run("wait 3");
+		Assert.False(Player.GetInstance().inBattle);
+		Assert.False(Grid.GetInstance().mbPaused);
+	}
+
+	[Fact]
 	public void DebugAutoplayChoosesAndFinishesALevelUp()
 	{
 		ReachLevelUp();

@@ -46,6 +46,7 @@ public class SaveTests
 
 		Assert.Equal(lBoard, Board());
 		Assert.Equal(new int[] { 3, 7, 55, 120 }, new int[] { lPlayer.mLevel, lPlayer.mStrength, lPlayer.gold, lPlayer.mScore.score });
+		Assert.Equal("120", TestGame.Label("mScoreText"));
 		Assert.Equal("ITEM_POTION", lPlayer.itemID);
 		Assert.Equal(lPlayer.mAgility + 3, lPlayer.finalAgility);
 		Assert.Equal(4, lPlayer.mStatusEffects[0].mMAGmod);

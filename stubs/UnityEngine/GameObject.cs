@@ -105,17 +105,20 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Calls the method on every component that has it, public or not. A method with one parameter
-		/// gets inValue; one with none is called without it.
+		/// gets inValue; one with none is called without it. With no receiver an error is logged.
 		/// </summary>
 		public void SendMessage(string inMethodName, object inValue = null)
 		{
+			bool lbReceived = false;
 			foreach (Component lComponent in mComponents.ToArray())
 			{
 				if (lComponent.mbDestroyed) continue;
 				MethodInfo lMethod = Engine.FindMethod(lComponent.GetType(), inMethodName);
 				if (lMethod == null) continue;
+				lbReceived = true;
 				Engine.Invoke(lMethod, lComponent, lMethod.GetParameters().Length == 0 ? null : new object[] { inValue });
 			}
+			if (!lbReceived) Debug.Log("SendMessage " + inMethodName + " has no receiver!");
 		}
 	}
 }
