@@ -104,13 +104,6 @@ public static class Host
 		return null;
 	}
 
-	static bool IsPopup(Transform inTransform)
-	{
-		if (inTransform == null) return false;
-		if (inTransform.name.EndsWith("(Clone)")) return inTransform.parent == null || inTransform.parent.GetComponent<UIGrid>() == null;
-		return IsPopup(inTransform.parent);
-	}
-
 	static string Press(KeyCode inKey)
 	{
 		Engine.PressKey(inKey);
@@ -120,8 +113,8 @@ public static class Host
 
 	/// <summary>
 	/// The board (C coin, T chest, M magic, H health, S sword, D shield, lower case when special; a line a
-	/// col, a letter a row) and a moved selection, the enemy in battle, the labels whose text changed, new dialogue lines and opened URLs. Popups (copies of
-	/// prefabs outside a grid) and the dialogue label are left out.
+	/// col, a letter a row) and a moved selection, the enemy in battle, the labels whose text changed, new
+	/// dialogue lines and opened URLs. The number popups and the dialogue label are left out.
 	/// </summary>
 	public static string Report()
 	{
@@ -153,7 +146,7 @@ public static class Host
 		foreach (UILabel lLabel in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 		{
 			string lOld;
-			if (IsPopup(lLabel.transform) || lLabel.GetComponent<DialogueManager>() != null || (sLabels.TryGetValue(lLabel, out lOld) && lOld == lLabel.text)) continue;
+			if (lLabel.name == "DamageText(Clone)" || lLabel.GetComponent<DialogueManager>() != null || (sLabels.TryGetValue(lLabel, out lOld) && lOld == lLabel.text)) continue;
 			sLabels[lLabel] = lLabel.text;
 			if (lLabel.text.Length > 0) lReport.AppendLine(lLabel.gameObject.name + ": " + lLabel.text.Replace("\n", " | "));
 		}
