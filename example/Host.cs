@@ -112,8 +112,28 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The board (C coin, T chest, M magic, H health, S sword, D shield, lower case when special; a line a
-	/// col, a letter a row) and a moved selection, the enemy in battle, the labels whose text changed, new
+	/// The MainGame board, a line a col and a letter a row: C coin, T chest, M magic, H health, S sword,
+	/// D shield, lower case when special, '.' for an empty cell.
+	/// </summary>
+	public static string Board()
+	{
+		StringBuilder lBoard = new StringBuilder();
+		for (int lCol = 0; lCol < Grid.kNumCols; lCol++)
+		{
+			lBoard.Append("  ");
+			for (int lRow = 0; lRow < Grid.kNumRows; lRow++)
+			{
+				Tile lTile = Grid.GetInstance().mTiles[lRow, lCol];
+				char lLetter = lTile == null ? '.' : (lTile.tileType == TileType.None ? '?' : "CTMHSD"[(int)lTile.tileType]);
+				lBoard.Append(lTile != null && lTile.mbSpecial ? char.ToLower(lLetter) : lLetter);
+			}
+			lBoard.AppendLine();
+		}
+		return lBoard.ToString();
+	}
+
+	/// <summary>
+	/// The board and a moved selection, the enemy in battle, the labels whose text changed, new
 	/// dialogue lines and opened URLs. The number popups and the dialogue label are left out.
 	/// </summary>
 	public static string Report()
@@ -123,17 +143,7 @@ public static class Host
 		if (GameObject.Find("GridMain") != null)
 		{
 			Grid lGrid = Grid.GetInstance();
-			for (int lCol = 0; lCol < Grid.kNumCols; lCol++)
-			{
-				lReport.Append("  ");
-				for (int lRow = 0; lRow < Grid.kNumRows; lRow++)
-				{
-					Tile lTile = lGrid.mTiles[lRow, lCol];
-					char lLetter = lTile == null ? '.' : (lTile.tileType == TileType.None ? '?' : "CTMHSD"[(int)lTile.tileType]);
-					lReport.Append(lTile != null && lTile.mbSpecial ? char.ToLower(lLetter) : lLetter);
-				}
-				lReport.AppendLine();
-			}
+			lReport.Append(Board());
 			string lSelection = "selection: row " + lGrid.mSelectedRow + " col " + lGrid.mSelectedCol;
 			if (lSelection != sSelection) lReport.AppendLine(lSelection);
 			sSelection = lSelection;

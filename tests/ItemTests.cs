@@ -96,7 +96,7 @@ public class ItemTests
 		foreach (string lItemID in lBroken.Keys)
 		{
 			TestGame.SetBoardWithPair(TileType.Sword);
-			string lBefore = Board();
+			string lBefore = Host.Board();
 			lPlayer.mCurrentCombo = 2;
 			lPlayer.itemID = lItemID;
 			Host.Wait(Host.kFrameTime);
@@ -106,19 +106,12 @@ public class ItemTests
 			Assert.False(lGrid.mbPaused);
 			if (lItemID == "ITEM_SHUFFLE")
 			{
-				Assert.NotEqual(lBefore, Board());
-				Assert.Equal(Sorted(lBefore), Sorted(Board()));
+				Assert.NotEqual(lBefore, Host.Board());
+				Assert.Equal(Sorted(lBefore), Sorted(Host.Board()));
 			}
 			Host.Run("wait 0.6");
 		}
 		Assert.Equal(5, lPlayer.finalStrength - lPlayer.mStrength);
-	}
-
-	static string Board()
-	{
-		string lBoard = string.Empty;
-		foreach (Tile lTile in Grid.GetInstance().mTiles) lBoard += lTile == null ? "." : lTile.tileType.ToString();
-		return lBoard;
 	}
 
 	static string Sorted(string inBoard)

@@ -5,13 +5,6 @@ using Xunit;
 
 public class SaveTests
 {
-	static string Board()
-	{
-		string lBoard = string.Empty;
-		foreach (Tile lTile in Grid.GetInstance().mTiles) lBoard += lTile.tileType + (lTile.mbSpecial ? "*" : "") + " ";
-		return lBoard;
-	}
-
 	static string QuitAndRestart(string inPrefs)
 	{
 		Host.Run("quit");
@@ -36,7 +29,7 @@ public class SaveTests
 		lBuff.mTurns = 2;
 		lPlayer.AddStatusEffect(lBuff);
 		InGameUIController.GetInstance().CurrentPlayerPosition = -120f;
-		string lBoard = Board();
+		string lBoard = Host.Board();
 
 		Host.Run("quit");
 		SaveGameData lSave = JsonMapper.ToObject<SaveGameData>(PlayerPrefs.GetString("SaveGame"));
@@ -44,7 +37,7 @@ public class SaveTests
 		TestGame.Start(2, lPrefs);
 		lPlayer = Player.GetInstance();
 
-		Assert.Equal(lBoard, Board());
+		Assert.Equal(lBoard, Host.Board());
 		Assert.Equal(new int[] { 3, 7, 55, 120 }, new int[] { lPlayer.mLevel, lPlayer.mStrength, lPlayer.gold, lPlayer.mScore.score });
 		Assert.Equal("120", TestGame.Label("mScoreText"));
 		Assert.Equal("ITEM_POTION", lPlayer.itemID);
@@ -56,7 +49,7 @@ public class SaveTests
 
 		TestGame.Start(3, lPrefs);
 		Assert.Equal(1, Player.GetInstance().mLevel);
-		Assert.NotEqual(lBoard, Board());
+		Assert.NotEqual(lBoard, Host.Board());
 	}
 
 	[Fact]

@@ -60,17 +60,18 @@ namespace UnityEngine
 			sTime += inDeltaTime;
 			sKeysDown = new HashSet<KeyCode>(sPressed);
 			sPressed.Clear();
-			foreach (MonoBehaviour lBehaviour in Behaviours())
+			List<MonoBehaviour> lBehaviours = Behaviours();
+			foreach (MonoBehaviour lBehaviour in lBehaviours)
 			{
 				if (lBehaviour.mbStarted || !Running(lBehaviour)) continue;
 				lBehaviour.mbStarted = true;
 				Call(lBehaviour, "Start");
 			}
-			foreach (MonoBehaviour lBehaviour in Behaviours())
+			foreach (MonoBehaviour lBehaviour in lBehaviours)
 			{
 				if (lBehaviour.mbStarted && Running(lBehaviour)) Call(lBehaviour, "Update");
 			}
-			foreach (MonoBehaviour lBehaviour in Behaviours())
+			foreach (MonoBehaviour lBehaviour in lBehaviours)
 			{
 				foreach (Coroutine lCoroutine in lBehaviour.mCoroutines.ToArray())
 				{
