@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -10,7 +11,16 @@ public class ItemUseEffect : ItemEffect
 
 	public override void Play()
 	{
+		StartCoroutine(PlayWhenCleared());
+	}
+
+	/// <summary>
+	/// Broken cells stay empty until the board has finished clearing, so the work waits for that.
+	/// </summary>
+	IEnumerator PlayWhenCleared()
+	{
 		Grid lGrid = Grid.GetInstance();
+		while (lGrid.mbClearingTiles) yield return null;
 		Player lPlayer = Player.GetInstance();
 		switch (mItem.mEffectType)
 		{

@@ -114,6 +114,20 @@ public class ItemTests
 		Assert.Equal(5, lPlayer.finalStrength - lPlayer.mStrength);
 	}
 
+	[Fact]
+	public void AnItemUsedWhileTheBoardClearsWaitsForItThenLetsTheBoardPlay()
+	{
+		StartWithItem("ITEM_SHUFFLE");
+		TestGame.SetBoardWithPair(TileType.Sword);
+		Host.Run("tap 0 0");
+		Host.Run("send PlayerSprite SelectItem mItemIcon");
+		Host.Run("send PlayerSprite UseItem mPlayerItemOKButton");
+		Host.Run("wait 0.6");
+		TestGame.SetBoardWithPair(TileType.Sword);
+		Host.Run("tap 0 0");
+		Assert.Equal(2, 49 - TestGame.CountTiles());
+	}
+
 	static string Sorted(string inBoard)
 	{
 		char[] lLetters = inBoard.ToCharArray();
