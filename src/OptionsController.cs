@@ -121,6 +121,10 @@ public class OptionsController : MonoBehaviour {
 		PlayerPrefs.SetFloat("MusicVolume", mMusicSlider.GetComponent<UISlider>().sliderValue);
 		PlayerPrefs.SetFloat("SFXVolume", mSFXSlider.GetComponent<UISlider>().sliderValue);
 		AudioManager.GetInstance().SetVolumeFromPlayerPrefs();
+		if(Application.loadedLevelName.Equals("MainGame") && !Grid.GetInstance().mLevelUpDialogue.activeSelf && !InGameUIController.GetInstance().mNPCGroup.activeSelf)
+		{
+			Grid.GetInstance().Pause(false);
+		}
 		gameObject.SetActive(false);
 	}
 

@@ -39,6 +39,9 @@ public class MenuTests
 		Host.Run("send OptionsMenu ApplyOptions");
 		Assert.Null(GameObject.Find("OptionsMenu"));
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusicVolume"));
+		TestGame.SetBoardWithPair(TileType.Coin);
+		Host.Run("tap 0 0");
+		Assert.Equal(2, 49 - TestGame.CountTiles());
 
 		Host.Run("send GridMain OpenMenu");
 		lGrid.mLevelUpDialogue.SetActive(true);
