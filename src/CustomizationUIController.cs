@@ -8,6 +8,11 @@ public class CustomizationUIController : MonoBehaviour
 	public GameObject mRewardText;
 	public GameObject[] mQuestLabels = new GameObject[0];
 
+	void Start()
+	{
+		UpdateQuestLabels();
+	}
+
 	public void PlayQuestReward(int inReward)
 	{
 		mRewardText.SetActive(true);

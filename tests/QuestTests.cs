@@ -62,15 +62,16 @@ public class QuestTests
 	[Fact]
 	public void TheCustomizationScreenShowsARewardAndTheNewQuests()
 	{
-		Profile lProfile = StartWithQuest("QUEST_HEROES");
-		Host.Run("load CustomizationScreen");
-		lProfile.EvaluateQuest(QuestType.UnlockCharacters);
-		string lReport = Host.Run("wait 0.1");
-
-		Assert.Equal(1, lProfile.starBlocks);
-		Assert.Contains("RewardText: +1 Starblocks!", lReport);
-		Assert.Contains("Quest0: " + lProfile.GetQuestForIndex(0).mDescription, lReport);
+		Profile lProfile = StartWithQuest("QUEST_NODAMAGE");
+		string lReport = Host.Run("load CustomizationScreen");
+		Assert.Contains("Quest0: Win a battle without taking damage", lReport);
 		Assert.Contains("Quest2: " + lProfile.GetQuestForIndex(2).mDescription, lReport);
+		lProfile.EvaluateQuest(QuestType.NoDamage);
+		lReport = Host.Run("wait 0.1");
+
+		Assert.Equal(2, lProfile.starBlocks);
+		Assert.Contains("RewardText: +2 Starblocks!", lReport);
+		Assert.Contains("Quest0: " + lProfile.GetQuestForIndex(0).mDescription, lReport);
 	}
 
 	[Fact]
