@@ -121,21 +121,25 @@ public class OptionsController : MonoBehaviour {
 		PlayerPrefs.SetFloat("MusicVolume", mMusicSlider.GetComponent<UISlider>().sliderValue);
 		PlayerPrefs.SetFloat("SFXVolume", mSFXSlider.GetComponent<UISlider>().sliderValue);
 		AudioManager.GetInstance().SetVolumeFromPlayerPrefs();
+		UnpauseGrid();
+		gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The grid is unpaused only if the level-up dialogue and the NPC group are both hidden,
+	/// since either of them still needs the game paused.
+	/// </summary>
+	void UnpauseGrid()
+	{
 		if(Application.loadedLevelName.Equals("MainGame") && !Grid.GetInstance().mLevelUpDialogue.activeSelf && !InGameUIController.GetInstance().mNPCGroup.activeSelf)
 		{
 			Grid.GetInstance().Pause(false);
 		}
-		gameObject.SetActive(false);
 	}
 
 	void CloseOptions()
 	{
-		// The grid is unpaused only if the level-up dialogue and the NPC group are both hidden,
-		// since either of them still needs the game paused.
-		if(Application.loadedLevelName.Equals("MainGame") && !Grid.GetInstance().mLevelUpDialogue.activeSelf && !InGameUIController.GetInstance().mNPCGroup.activeSelf)
-		{
-			Grid.GetInstance().Pause(false);
-		}
+		UnpauseGrid();
 
 		AudioManager.GetInstance().SetVolumeFromPlayerPrefs();
 
