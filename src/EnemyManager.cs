@@ -29,7 +29,7 @@ public class EnemyManager : MonoBehaviour
 	{
 		mEnemyData.Clear();
 		TextAsset lFile = Resources.Load("BlockLegendEnemies") as TextAsset;
-		foreach (string lLine in lFile.ToString().Split('\n'))
+		foreach (string lLine in lFile.ToString().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] lValues = lLine.Split('~');
 			EnemyData lEnemy = new EnemyData();

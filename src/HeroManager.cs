@@ -30,7 +30,7 @@ public class HeroManager : MonoBehaviour
 		mHeroData.Clear();
 		TextAsset lFile = Resources.Load("BlockLegendHeroes") as TextAsset;
 		LocalizationManager lLocalizer = LocalizationManager.GetInstance();
-		foreach (string lLine in lFile.ToString().Split('\n'))
+		foreach (string lLine in lFile.ToString().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] lValues = lLine.Split('~');
 			HeroData lHero = new HeroData();

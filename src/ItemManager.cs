@@ -34,7 +34,7 @@ public class ItemManager : MonoBehaviour
 		mEquipItems.Clear();
 		TextAsset lFile = Resources.Load("BlockLegendItems") as TextAsset;
 		LocalizationManager lLocalizer = LocalizationManager.GetInstance();
-		foreach (string lLine in lFile.ToString().Split('\n'))
+		foreach (string lLine in lFile.ToString().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] lValues = lLine.Split('~');
 			bool lbEquip = lValues[1].Equals("Equip");

@@ -31,7 +31,7 @@ public class LocalizationManager : MonoBehaviour
 		mCurrentLanguage = PlayerPrefs.GetString("CurrentLocalization").Equals("Japanese") ? LocalizationRegion.Japanese : LocalizationRegion.English;
 		mStrings.Clear();
 		TextAsset lFile = Resources.Load("BlockLegend" + mCurrentLanguage.ToString()) as TextAsset;
-		foreach (string lLine in lFile.ToString().Split('\n'))
+		foreach (string lLine in lFile.ToString().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			int lSplit = lLine.IndexOf('~');
 			mStrings[lLine.Substring(0, lSplit)] = lLine.Substring(lSplit + 1);

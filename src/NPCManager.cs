@@ -87,7 +87,6 @@ public class NPCManager : MonoBehaviour {
 			if (instance == null)
 			{
 				instance = new GameObject("NPCManager").AddComponent<NPCManager>();
-				instance.gameObject.AddComponent<NPCManager>();
 				instance.LoadNPCs();
 				
 				DontDestroyOnLoad(instance.gameObject);
@@ -138,7 +137,7 @@ public class NPCManager : MonoBehaviour {
 		}
 
 		TextAsset newNameFile = Resources.Load(fileName) as TextAsset;
-		string[] newNames = newNameFile.ToString().Split('\n');
+		string[] newNames = newNameFile.ToString().Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 		for(int i = 0; i < newNames.Length; ++i)
 		{
@@ -156,7 +155,7 @@ public class NPCManager : MonoBehaviour {
 		TextAsset bindata2 = Resources.Load("BlockLegendNPCs") as TextAsset;
 		String dialogueFile = bindata2.ToString();
 		
-		string[] lines =  dialogueFile.Split('\n');
+		string[] lines =  dialogueFile.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		LocalizationManager localMan = LocalizationManager.GetInstance();
 

@@ -19,7 +19,6 @@ public class QuestManager : MonoBehaviour {
                 // scene loads; a scene-placed instance found by FindObjectOfType is returned
                 // without InitializeQuestList being called here.
                 instance = new GameObject("QuestManager").AddComponent<QuestManager>();
-                instance.gameObject.AddComponent<QuestManager>();
                 instance.InitializeQuestList();
                 DontDestroyOnLoad(instance.gameObject);
             }
@@ -174,9 +173,9 @@ public class QuestManager : MonoBehaviour {
         mQuestList.Clear();
         TextAsset questFile = Resources.Load("BlockLegendQuests") as TextAsset;
         // Each line is one quest with fields split by '~': UID, an unread field, type, reward,
-        // tier, then up to three optional parameters. A trailing empty line would fail at the tier
-        // parse.
-        string[] contents = questFile.ToString().Split('\n');
+        // tier, then up to three optional parameters. Empty lines and Windows line endings are
+        // dropped by the split.
+        string[] contents = questFile.ToString().Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         LocalizationManager lManager = LocalizationManager.GetInstance();
         for (int i = 0; i < contents.Length; i++)
         {
@@ -185,8 +184,6 @@ public class QuestManager : MonoBehaviour {
             newQuest.mUID = values[0];
             newQuest.mQuestType = GetQuestTypeForString(values[2]);
             newQuest.mRewardParameter = values[3];
-            // Fields after the tier may keep a trailing '\r' from Windows line endings, which
-            // would then end up in mParameters.
             newQuest.mQuestTier = int.Parse(values[4]);
 
             // The localized description is a format string keyed by the type name, with slots {0}

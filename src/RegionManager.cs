@@ -18,7 +18,6 @@ public class RegionManager : MonoBehaviour {
                 // Same lazy singleton pattern as QuestManager; data is only loaded when this call
                 // creates the object.
                 instance = new GameObject( "RegionManager" ).AddComponent<RegionManager>();
-                instance.gameObject.AddComponent<RegionManager>();
                 instance.InitializeRegionData();
                 instance.InitializeDeaths();
                 DontDestroyOnLoad( instance.gameObject );
@@ -77,7 +76,7 @@ public class RegionManager : MonoBehaviour {
     {
         mRegionData.Clear();
         TextAsset regionFile = Resources.Load("BlockLegendRegions") as TextAsset;
-        string[] contents = regionFile.ToString().Split('\n');
+        string[] contents = regionFile.ToString().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         LocalizationManager lManager = LocalizationManager.GetInstance();
         for (int i = 0; i < contents.Length; i++)
         {
