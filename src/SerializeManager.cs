@@ -28,7 +28,6 @@ public class SerializeManager : MonoBehaviour
             if (instance == null)
             {
                 instance = new GameObject("SerializeManager").AddComponent<SerializeManager>();
-                instance.gameObject.AddComponent<SerializeManager>();
                 instance.Initialize();
                 DontDestroyOnLoad(instance.gameObject);
             }
@@ -249,7 +248,7 @@ public class SerializeManager : MonoBehaviour
 
             enemyData.mGeneratedEnemyData = enemy.mGeneratedEnemyData;
             enemyData.mHealth = enemy.health;
-            enemyData.mMaxHealth = enemy.health;
+            enemyData.mMaxHealth = EnemyManager.GetInstance().GetEnemyDataForUID(enemy.mEnemyID).mHealth;
             enemyData.mAttack = enemy.mAttack;
             enemyData.mCurrentTurn = enemy.mCurrentTurn;
             enemyData.mMaxTurn = enemy.mMaxTurn;

@@ -59,7 +59,9 @@ public class SaveTests
 		TestGame.Start(1, lPrefs);
 		InGameUIController.GetInstance().LoadEnemy(EnemyManager.GetInstance().CreateEnemy("ENEMY_WOLF"));
 		Enemy.GetInstance().health = 11;
-		QuitAndRestart(lPrefs);
+		Host.Run("quit");
+		Assert.Equal(EnemyManager.GetInstance().GetEnemyDataForUID("ENEMY_WOLF").mHealth, JsonMapper.ToObject<SaveGameData>(PlayerPrefs.GetString("SaveGame")).mEnemySave.mMaxHealth);
+		TestGame.Start(2, lPrefs);
 		Assert.True(Player.GetInstance().inBattle);
 		Assert.Equal("ENEMY_WOLF", Enemy.GetInstance().mEnemyID);
 		Assert.Equal(11, Enemy.GetInstance().health);
