@@ -173,13 +173,13 @@ public class ScoreUIController : MonoBehaviour
         {
             mName.transform.localScale = new Vector3(28, 28, 1);
         }
-        // Each region reached shows as 1000 points.
-        mStagesScore.GetComponent<UILabel>().text = ( detailScore.regionsReached.Count * 1000 ).ToString();
+        // Each region reached after the first shows as 1000 points.
+        mStagesScore.GetComponent<UILabel>().text = ( ( detailScore.regionsReached.Count - 1 ) * 1000 ).ToString();
         mTreasureScore.GetComponent<UILabel>().text = (detailScore.goldScore + detailScore.teasureScore).ToString();
         mKillScore.GetComponent<UILabel>().text = detailScore.killScore.ToString();
         // The tile score is what remains of the total: total - (kills + (regions - 1) * 1000 +
-        // treasure + gold). Example: 9000 - (2000 + 2 * 1000 + 500 + 500) = 4000. This uses one
-        // region fewer than the stages label shows.
+        // treasure + gold). Example: 9000 - (2000 + 2 * 1000 + 500 + 500) = 4000, the same regions
+        // the stages label shows.
         int tilescore = (int)detailScore.score - ((int)detailScore.killScore + ((int)detailScore.regionsReached.Count - 1) * 1000 + ((int)detailScore.teasureScore + (int)detailScore.goldScore));
         mTileScore.GetComponent<UILabel>().text = tilescore.ToString();
 

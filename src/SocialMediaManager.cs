@@ -17,7 +17,6 @@ public class SocialMediaManager : MonoBehaviour
             if (instance == null)
             {
                 instance = new GameObject("SocialMediaManager").AddComponent<SocialMediaManager>();
-                instance.gameObject.AddComponent<SocialMediaManager>();
                 DontDestroyOnLoad(instance.gameObject);
             }
         }
@@ -54,7 +53,7 @@ public class SocialMediaManager : MonoBehaviour
 
         string captionText = "http://twitter.com/share?text=";
 
-        tweetContent = tweetContent.Replace(" ", "%20");
+        tweetContent = Uri.EscapeDataString(tweetContent);
 
         captionText += tweetContent;
         

@@ -104,7 +104,7 @@ public class MenuTests
 		lReport = Host.Run("send ScoreScreen ClickScore ScoreBG_1");
 		Assert.Contains("mRankText: Rank 2", lReport);
 		Assert.Contains("mName: Hera", lReport);
-		Assert.Contains("mStagesScore: 2000", lReport);
+		Assert.Contains("mStagesScore: 1000", lReport);
 		Assert.Contains("mTreasureScore: 500", lReport);
 		Assert.Contains("mKillScore: 100", lReport);
 		Assert.Contains("mTileScore: 500", lReport);
@@ -127,7 +127,7 @@ public class MenuTests
 		Player.GetInstance().mScore.AddTileScore(37);
 		string lReport = Host.Run("send SocialMediaManager ShowTwitterInterface");
 		Assert.Matches("url: http://twitter.com/share\\?text=[^ ]*370", lReport);
-		Assert.Contains("%20http://game-links.example/android%20", lReport);
+		Assert.Contains("%20http%3A%2F%2Fgame-links.example%2Fandroid%20", lReport);
 
 		Host.Run("load TitleScreen");
 		Assert.Contains("url: http://game-links.example/facebook", Host.Run("send SocialMediaManager OpenFacebookURL"));
