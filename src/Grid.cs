@@ -173,7 +173,7 @@ public class Grid : MonoBehaviour {
 				UpdateGridSelection();
 			}
 		}
-		else if (Input.GetKeyDown(KeyCode.Z) && mGridSelectionBox.activeSelf) {
+		else if (Input.GetKeyDown(KeyCode.Z) && mGridSelectionBox.activeSelf && mTiles[mSelectedRow,mSelectedCol] != null) {
 			mTiles[mSelectedRow,mSelectedCol].gameObject.SendMessage("OnClick");
 		}
 	}

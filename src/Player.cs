@@ -688,9 +688,8 @@ public class Player : MonoBehaviour
 		}
 
 		if(mHeroData.mSkill != null && mHeroData.mSkill.mSkillType == SkillType.AgilityBonus){
-			// The cast to int truncates the scaled roll, which is below 1, down to 0, so with this
-			// skill lChance is always 0 and the hit branch is always taken.
-			lChance = (int)(lChance * 0.85f);
+			// The roll is scaled up, so a hit needs a roll below 0.98 * 0.85 and more attacks miss.
+			lChance = lChance / 0.85f;
 		}
 		
 		// A hit happens when the roll is below lEvasionChance, so by default 2% of attacks miss.
@@ -1060,7 +1059,7 @@ public class Player : MonoBehaviour
 					mChest = 0;
 				}else{
 					lText.GetComponent<UILabel>().color = new Color(255f / 255f, 130f / 255f, 15f / 255f, 255f / 255f);
-					lText.GetComponent<UILabel>().text = "+" + (inNumMatched * 2).ToString();
+					lText.GetComponent<UILabel>().text = "+" + lChestAmount.ToString();
 				}
 				// The treasure score is added on every chest match, whether or not the bar filled.
 				mScore.AddTreasureScore(kTreasureScoreModifier);

@@ -37,11 +37,11 @@ public class Quest
                     RewardQuest();
                 break;
 
-            // Like the turn case, the time must be strictly below the target, parsed as a float
-            // with the current culture's decimal separator.
+            // Like the turn case, the time must be strictly below the target. The time comes as the
+            // current culture writes it; the table's target is written with a dot.
             case QuestType.DefeatEnemyTime:
                 float endTime = float.Parse(inParameters[0]);
-                float targetTime = float.Parse(mParameters[0]);
+                float targetTime = float.Parse(mParameters[0], System.Globalization.CultureInfo.InvariantCulture);
                 if (endTime < targetTime)
                     RewardQuest();
                 break;

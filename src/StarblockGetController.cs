@@ -33,6 +33,8 @@ public class StarblockGetController : MonoBehaviour {
 		mStarBlockIcon.transform.localPosition = new Vector3(0, 0, 0);
 		mStarBlockIcon.transform.localEulerAngles = new Vector3(0, 0, 0);
 		mStarBlockIcon.transform.eulerAngles = new Vector3(0, 0, 0);
+		// The last enable's two tweens are done; they are removed before two new ones are added.
+		foreach (TweenAlpha lOldTween in mBackground.GetComponents<TweenAlpha>()) Destroy(lOldTween);
 		TweenAlpha backGroundShow = mBackground.AddComponent<TweenAlpha>();
 		backGroundShow.to = 0.5f;
 		backGroundShow.duration = kShowTime;
