@@ -20,14 +20,6 @@ public class LevelUpButton : MonoBehaviour
     /// </summary>
     void OnClick()
     {
-        (
-                    (
-                        (
-                            (
-                                (transform.parent.parent as Transform).parent as Transform
-                            ).parent as Transform
-                        ) as Transform
-                    ) as Transform
-                ).GetComponent<LevelUpController>().SelectIndex(mLevelUpIndex);
+        transform.parent.parent.parent.parent.GetComponent<LevelUpController>().SelectIndex(mLevelUpIndex);
     }
 }

@@ -180,7 +180,7 @@ public class ScoreUIController : MonoBehaviour
         // The tile score is what remains of the total: total - (kills + (regions - 1) * 1000 +
         // treasure + gold). Example: 9000 - (2000 + 2 * 1000 + 500 + 500) = 4000, the same regions
         // the stages label shows.
-        int tilescore = (int)detailScore.score - ((int)detailScore.killScore + ((int)detailScore.regionsReached.Count - 1) * 1000 + ((int)detailScore.teasureScore + (int)detailScore.goldScore));
+        int tilescore = detailScore.score - (detailScore.killScore + (detailScore.regionsReached.Count - 1) * 1000 + (detailScore.teasureScore + detailScore.goldScore));
         mTileScore.GetComponent<UILabel>().text = tilescore.ToString();
 
         mTotalScore.GetComponent<UILabel>().text = detailScore.score.ToString();
