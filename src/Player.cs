@@ -480,8 +480,7 @@ public class Player : MonoBehaviour
 			mbUsingItem = true;
 			Item itemToUse = ItemManager.GetInstance().GetUseableItemForUID(mItemID);
 			mPlayerItemGroup.SetActive(true);
-			Item lPlayerItem = ItemManager.GetInstance().GetUseableItemForUID(mItemID);
-			mPlayerItemIcon.GetComponent<UISprite>().spriteName = lPlayerItem.mTextureName;
+			mPlayerItemIcon.GetComponent<UISprite>().spriteName = itemToUse.mTextureName;
 			mPlayerItemName.GetComponent<UILabel>().text = itemToUse.mName;
 			mPlayerItemDescription.GetComponent<UILabel>().text = itemToUse.mDescription;
 			mPlayerItemOKButton.SetActive(!itemToUse.RequiresTarget());
@@ -663,7 +662,7 @@ public class Player : MonoBehaviour
 			// doubles the damage, which keeps its negative sign.
 			bool lbIsCrit = Random.Range(0f, 1f) < lCriticalChance;
 			if(lbIsCrit){
-				lTotal = (int)(lTotal * 2);
+				lTotal = lTotal * 2;
 				lDamage.mbCritical = true;
 			}	
 		}
