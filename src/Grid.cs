@@ -201,7 +201,7 @@ public class Grid : MonoBehaviour {
 				
 				// Save data is laid out with the horizontal index as the major one, so entry y*7+x
 				// belongs here. The list must hold at least 49 entries.
-				TileSaveData tileData = inTiles[y*7 + x];
+				TileSaveData tileData = inTiles[y*kNumRows + x];
 	
 					
 				Tile tileScript = newTile.GetComponent<Tile>();
@@ -219,8 +219,6 @@ public class Grid : MonoBehaviour {
 	/// falls.
 	/// </summary>
 	public void CollapseTiles() {
-		int iterations=0;
-		iterations++;
 		//iterate and collapse cols
 		for (int x=0; x<kNumCols; x++) {
 			int nullIdx = 0;
@@ -433,7 +431,6 @@ public class Grid : MonoBehaviour {
 	/// </summary>
 	public bool CheckMatches(GameObject inObjectToCheck, bool inbPlayerActions = true)
 	{
-		Tile inTile = inObjectToCheck.GetComponent<Tile>();
 		List<Tile> foundMatches = new List<Tile>();
 		GetMatches(inObjectToCheck, ref foundMatches);
 		if (foundMatches.Count > 1) {
@@ -462,14 +459,13 @@ public class Grid : MonoBehaviour {
 					checkedSpecials.Add(foundMatches[j]);
 					Tile checkTile = foundMatches[j];
 					if (checkTile.tileType == TileType.Sword && Player.GetInstance().inBattle) {
-						Tile tileToEvaluate = null;
 						for (int rowModifier = -1; rowModifier < 2; rowModifier++)
 						{
 							for (int colModifier = -1; colModifier < 2; colModifier++)
 							{
 								int rowIdx = foundMatches[j].row + rowModifier;
 								int colIdx = foundMatches[j].col + colModifier;
-								if (rowIdx >=0 && colIdx>=0 && rowIdx < 7 && colIdx < 7) {
+								if (rowIdx >=0 && colIdx>=0 && rowIdx < kNumRows && colIdx < kNumCols) {
 									Tile curTile = mTiles[rowIdx,colIdx];
 									if (!foundMatches.Contains(curTile)) {
 										hitSpecials = true;
@@ -545,7 +541,7 @@ public class Grid : MonoBehaviour {
 			// Counts as cleared only when the broken tiles cover all seven row values.
 			if (quest.mQuestType == QuestType.ClearRow) {
     			bool cleared = true;
-    			for (int y=0; y<7; y++) {
+    			for (int y=0; y<kNumRows; y++) {
     				bool found = false;
     				for (int w=0; w<foundMatches.Count; w++) {
     					if (foundMatches[w].row == y) {
@@ -565,7 +561,7 @@ public class Grid : MonoBehaviour {
 			}
 			else if (quest.mQuestType == QuestType.ClearCol) {
     			bool cleared = true;
-    			for (int y=0; y<7; y++) {
+    			for (int y=0; y<kNumCols; y++) {
     				bool found = false;
     				for (int w=0; w<foundMatches.Count; w++) {
     					if (foundMatches[w].col == y) {

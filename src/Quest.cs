@@ -288,7 +288,6 @@ public class Quest
         // Marked beaten before replacement so the replacement draw can no longer pick this quest.
         serialize.profile.mBeatenQuests.Add(mUID);
 
-        QuestManager qManager = QuestManager.GetInstance();
         // The profile holds exactly three active quest slots; only the first slot holding this UID
         // is replaced.
         for (int i = 0; i < 3; i++)

@@ -268,9 +268,9 @@ public class SerializeManager : MonoBehaviour
         data.mTiles = new List<TileSaveData>();
 
         // save tile stuff
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Grid.kNumCols; x++)
         {
-            for (int y = 0; y < 7; y++)
+            for (int y = 0; y < Grid.kNumRows; y++)
             {
                 TileSaveData tile = new TileSaveData();
 
