@@ -152,10 +152,10 @@ public class NPCManager : MonoBehaviour {
 	/// </summary>
 	public void LoadNPCs()
 	{
-		TextAsset bindata2 = Resources.Load("BlockLegendNPCs") as TextAsset;
-		String dialogueFile = bindata2.ToString();
+		TextAsset npcFile = Resources.Load("BlockLegendNPCs") as TextAsset;
+		String npcText = npcFile.ToString();
 		
-		string[] lines =  dialogueFile.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] lines =  npcText.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		LocalizationManager localMan = LocalizationManager.GetInstance();
 
