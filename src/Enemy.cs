@@ -58,9 +58,10 @@ public class Enemy : MonoBehaviour
 
 	/// <summary>
 	/// Base EXP is 25, plus 15 per level the enemy is above the player or minus 5 per level below it, and
-	/// never less than 10: the rule Grid.FinishQuestFinish uses too.
+	/// never less than 10. For example, player 3 against enemy 5 gives 55, and player 8 against enemy 5
+	/// gives 10. Grid.FinishQuestFinish gives it too, for a kill its quest banner held back.
 	/// </summary>
-	private int GetExperienceForLevel(int inPlayerLevel)
+	public int GetExperienceForLevel(int inPlayerLevel)
 	{
 		int lExperience = 25;
 		if (inPlayerLevel < mLevel)

@@ -707,24 +707,7 @@ public class Grid : MonoBehaviour {
 			}
 		}
 		if (Enemy.GetInstance().health <= 0 && Player.GetInstance().inBattle) {
-			
-			int expGained = 0;
-			
-			// Base EXP is 25, plus 15 per level the enemy is above the player, or minus 5 per
-			// level it is below, with a floor of 10. For example, player 3 against enemy 5 gives
-			// 55, and player 8 against enemy 5 gives 10.
-			expGained = 25;
-			if (Player.GetInstance().mLevel < Enemy.GetInstance().mLevel) {
-				expGained += (Enemy.GetInstance().mLevel - Player.GetInstance().mLevel)*15;
-			}
-			else if (Player.GetInstance().mLevel > Enemy.GetInstance().mLevel) {
-				expGained -= (Player.GetInstance().mLevel - Enemy.GetInstance().mLevel)*5;
-			}
-			if (expGained < 10) {
-				expGained = 10;
-			}
-			
-			PlayVictory(expGained);
+			PlayVictory(Enemy.GetInstance().GetExperienceForLevel(Player.GetInstance().mLevel));
 		}	
 	}
 	
