@@ -603,6 +603,7 @@ public class Player : MonoBehaviour
 			mEquipmentID = inPlayerSaveData.mEquipmentID;
 			mItemID = inPlayerSaveData.mItemID;
 			mGold = inPlayerSaveData.gold;
+			mChest = inPlayerSaveData.mChest;
 			mStatusEffects = new List<StatusEffect>();
 			for(int lCounter = 0;lCounter < inPlayerSaveData.statusEffects.Count;lCounter++){
 				StatusEffect lTempEffect = new StatusEffect();

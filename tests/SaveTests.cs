@@ -21,6 +21,7 @@ public class SaveTests
 		lPlayer.mLevel = 3;
 		lPlayer.mStrength = 7;
 		lPlayer.gold = 55;
+		lPlayer.chest = 14;
 		lPlayer.mScore.AddTileScore(12);
 		lPlayer.itemID = "ITEM_POTION";
 		lPlayer.equipmentID = "EQUIP_BOOTS";
@@ -38,8 +39,9 @@ public class SaveTests
 		lPlayer = Player.GetInstance();
 
 		Assert.Equal(lBoard, Host.Board());
-		Assert.Equal(new int[] { 3, 7, 55, 120 }, new int[] { lPlayer.mLevel, lPlayer.mStrength, lPlayer.gold, lPlayer.mScore.score });
+		Assert.Equal(new int[] { 3, 7, 55, 14, 120 }, new int[] { lPlayer.mLevel, lPlayer.mStrength, lPlayer.gold, lPlayer.chest, lPlayer.mScore.score });
 		Assert.Equal("120", TestGame.Label("mScoreText"));
+		Assert.Equal("14/" + lPlayer.maxChest, TestGame.Label("mChestText"));
 		Assert.Equal("ITEM_POTION", lPlayer.itemID);
 		Assert.Equal(lPlayer.mAgility + 3, lPlayer.finalAgility);
 		Assert.Equal(4, lPlayer.mStatusEffects[0].mMAGmod);
